@@ -95,7 +95,7 @@ public class SQLDatabase
         }
         catch (System.Exception e)
         {
-            UI.Error(Messages.ErrOpenMDB, sMDB, e.ToString());
+            UI.Error(Messages.ErrOpenMDB, sMDB, connMDB.ConnectionString, e.ToString());
             connMDB = null;
         }
         return connMDB;
@@ -255,7 +255,7 @@ public class SQLDatabase
         }
         catch (System.Exception e)
         {
-            UI.Error(Messages.ErrSetAutoIncrement,e.ToString());
+            UI.Error(Messages.ErrSetAutoIncrement, sFileNameMDB, e.ToString());
         }
     }
 
@@ -269,7 +269,7 @@ public class SQLDatabase
 
         // perform the schema conversion
         UI.ProgressClear();
-        UI.PushStatus(Messages.StatusSchemaCreate);
+        UI.PushStatus(Messages.StatusSchemaCreate, conn.DataSource);
 
         foreach(SQLTable sTable in _asTables)
         {

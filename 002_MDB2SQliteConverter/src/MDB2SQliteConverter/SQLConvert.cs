@@ -171,7 +171,7 @@ namespace MDB2SQliteConverter {
             try {
                 sDatabase.CreateData(oledConn, odbcConn);
             } catch (Exception e) {
-                UI.Error(Messages.ErrFailedToCopyData, e.ToString());
+                UI.Error(Messages.ErrFailedToCopyData, sDB3, e.ToString());
                 eError = true;
             } finally {
                 odbcConn.Close();
