@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using GalteLix;
@@ -82,6 +83,28 @@ public class GalteLixTests
             UI.SetUserInterface(null);
         }
         Assert.Equal(new[] { "3" }, ConvertTests.Query(sDB3, "SELECT count(*) FROM \"Order Lines\""));
+    }
+
+    [Fact]
+    public void WindowProgramOpensItsFormDespiteArgumentsWithoutAnOptionLetter()
+    {
+        FormConvert sForm = null;
+        EventHandler closeOnIdle = (sender, e) =>
+        {
+            sForm = Application.OpenForms.OfType<FormConvert>().FirstOrDefault();
+            if (sForm != null) sForm.Close();
+        };
+        Application.Idle += closeOnIdle;
+        try
+        {
+            MethodInfo sMain = typeof(FormConvert).Assembly.GetType("MDB2SQliteConverter.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
+            sMain.Invoke(null, new object[] { new[] { "-", "", "-l" } });
+        }
+        finally
+        {
+            Application.Idle -= closeOnIdle;
+        }
+        Assert.NotNull(sForm);
     }
 
     [Fact]

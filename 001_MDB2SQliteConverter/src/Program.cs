@@ -15,16 +15,16 @@ namespace MDB2SQliteConverter
 
             if (args.Length > 0) {
                 for (int i=0; i<args.Length; i++) {
-                    // An argument of just "-" throws IndexOutOfRangeException, since the option
-                    // letter is read without a length check; an empty argument does too.
-                    if (args[i][0] == '-') {
+                    // An argument of just "-" or an empty one has no option letter, so it is taken
+                    // as a file name and reported when it cannot be opened.
+                    if (args[i].Length > 1 && args[i][0] == '-') {
                         if (args[i][1] == '?' || args[i][1] == 'h') {
                             // Help exits the process at once, so files named on the command line
                             // are not converted.
                             PrintHelp(true);
                         } else if (args[i][1] == 'd') {
                             Debug.TraceOn();
-                        } else if (args[i][1] == 'l' && (args[i][2] == '=' || args[i][2] == ':')) {
+                        } else if (args[i][1] == 'l' && args[i].Length > 2 && (args[i][2] == '=' || args[i][2] == ':')) {
                             // Options take effect in argument order; an -l or -d after a help
                             // option is never reached.
                             SQLConvert.SetCultureInfo(args[i].Substring(3));

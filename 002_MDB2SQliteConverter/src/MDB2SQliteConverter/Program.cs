@@ -22,14 +22,13 @@ namespace MDB2SQliteConverter
             {
                 for (int i = 0; i < args.Length; i++)
                 {
-                    // Flags are read by character position, so "-l" with no third character throws
-                    // IndexOutOfRangeException, and an empty argument fails at its first
-                    // character.
-                    if (args[i][0] == '-')
+                    // Flags are read by character position; an empty argument, a lone "-" and "-l"
+                    // with no third character are ignored.
+                    if (args[i].Length > 1 && args[i][0] == '-')
                     {
                         if (args[i][1] == 'd')
                             Debug.TraceOn();
-                        else if (args[i][1] == 'l' && ((args[i][2] == '=') || (args[i][2] == ':')))
+                        else if (args[i][1] == 'l' && args[i].Length > 2 && ((args[i][2] == '=') || (args[i][2] == ':')))
                         {
                             // Everything after "-l=" or "-l:" is passed through; "-l=de-DE" passes
                             // "de-DE".
