@@ -20,6 +20,13 @@ public class SchemaTests
     }
 
     [Fact]
+    public void SQLStringKeepsQuotesAndLineBreaks()
+    {
+        string sDB3 = Path.ChangeExtension(ConvertTests.CopySample(), ".db3");
+        Assert.Equal(new[] { "it's\nok" }, ConvertTests.Query(sDB3, "SELECT " + SQLUtil.SQLString("it's\nok")));
+    }
+
+    [Fact]
     public void AddIndexMergesColumnsOfTheSameName()
     {
         SQLTable sTable = new SQLTable("t", null, default(System.DateTime), default(System.DateTime));

@@ -7,11 +7,11 @@ public static class SQLUtil
     /// </summary>
     public static string SQLString(string s)
     {
-        // convert \n to '||CHR(10)||'
-        s = s.Replace("\n", "'||CHR(10)||'");
-
         // re-convert ' to duplicate '
         s = s.Replace("'","''");
+
+        // convert \n to '||CHAR(10)||'
+        s = s.Replace("\n", "'||CHAR(10)||'");
 
         // add delimiters to the beginning and end of the string
         return "'" + s + "'";
