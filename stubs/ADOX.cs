@@ -7,6 +7,8 @@ namespace ADODB
 {
     public enum ConnectOptionEnum { adConnectUnspecified = -1 }
 
+    public enum ObjectStateEnum { adStateOpen = 1 }
+
     public class Connection
     {
         internal string _sFile;
@@ -16,8 +18,11 @@ namespace ADODB
             _sFile = MdbTools.Open(ConnectionString);
         }
 
+        public int State { get { return _sFile == null ? 0 : (int)ObjectStateEnum.adStateOpen; } }
+
         public void Close()
         {
+            _sFile = null;
         }
     }
 

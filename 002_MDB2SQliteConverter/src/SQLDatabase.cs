@@ -213,11 +213,12 @@ public class SQLDatabase
     /// </summary>
     private void SetAutoIncrement(string sFileNameMDB)
     {
+        Connection connection = null;
         try
         {
             // http://support.microsoft.com/kb/918050
             Catalog catalog = new ADOX.CatalogClass();
-            Connection connection = new ADODB.ConnectionClass();
+            connection = new ADODB.ConnectionClass();
 
             String sConnect = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data source={0};Mode=Read",sFileNameMDB);
 
@@ -251,11 +252,15 @@ public class SQLDatabase
             }
 
             catalog.ActiveConnection = null;
-            connection.Close();
         }
         catch (System.Exception e)
         {
             UI.Error(Messages.ErrSetAutoIncrement, sFileNameMDB, e.ToString());
+        }
+        finally
+        {
+            // the connection is closed on both success and failure
+            if (connection != null && connection.State == (int)ADODB.ObjectStateEnum.adStateOpen) connection.Close();
         }
     }
 
@@ -354,100 +359,110 @@ public class SQLDatabase
 
         // set the system culture to US
         System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
-
-        // get ready with the db commands
-        OleDbCommand cmd = connMDB.CreateCommand();
-
-        foreach (SQLTable sTable in _asTables)
+        try
         {
-            // if the user abort the process terminate.
-            if (UI.eProcessAbort()) break;
+            // get ready with the db commands
+            OleDbCommand cmd = connMDB.CreateCommand();
 
-            // count the number of rows for the progress report
-            cmd.CommandText = "SELECT COUNT(*) FROM [" + sTable.sName() + "];";
-            OleDbDataReader rdrCountRows = cmd.ExecuteReader();
-            rdrCountRows.Read();
-            // The count is used only for progress; a table with zero rows never enters the loop,
-            // so there is no division by zero.
-            int iRowCont = (int)rdrCountRows.GetValue(0);
-            rdrCountRows.Close();
-
-            // create the select command
-            cmd.CommandText = "SELECT * FROM [" + sTable.sName() + "];";
-            Debug.WriteLine("{0}", cmd.CommandText);
-            int iRows = 0;
-            OleDbDataReader rdrAccess = cmd.ExecuteReader();
-
-            // update the status bar
-            UI.PushStatus(Messages.StatusTableDataCopy, sTable.sName());
-
-            // copy the row date
-            while (rdrAccess.Read())
+            foreach (SQLTable sTable in _asTables)
             {
-                // Update the Progress bar
-                float fProgress = ((100f * (iRows++))/iRowCont);
-                UI.Progress((int)fProgress);
-
                 // if the user abort the process terminate.
                 if (UI.eProcessAbort()) break;
 
-                // row to read
-                object[] oColumns = new object[rdrAccess.FieldCount];
-                // read the data into the row
-                int iFields = rdrAccess.GetValues(oColumns);
+                // count the number of rows for the progress report
+                cmd.CommandText = "SELECT COUNT(*) FROM [" + sTable.sName() + "];";
+                OleDbDataReader rdrCountRows = cmd.ExecuteReader();
+                rdrCountRows.Read();
+                // The count is used only for progress; a table with zero rows never enters the loop,
+                // so there is no division by zero.
+                int iRowCont = (int)rdrCountRows.GetValue(0);
+                rdrCountRows.Close();
 
-                // create the insert command
-                OdbcCommand cmdDB3 = connDB3.CreateCommand();
-
-                // Values are positional, so they rely on the SELECT * column order matching the
-                // created column order.
-                cmdDB3.CommandText = "INSERT INTO " + QuoteName(sTable.sName()) + " VALUES (";
-
-                // loop on fields in the row
-                for (int iField = 0; iField < iFields ; iField++)
+                // create the select command
+                cmd.CommandText = "SELECT * FROM [" + sTable.sName() + "];";
+                Debug.WriteLine("{0}", cmd.CommandText);
+                int iRows = 0;
+                OleDbDataReader rdrAccess = cmd.ExecuteReader();
+                try
                 {
-                    // set the field seperator
-                    if (iField > 0) cmdDB3.CommandText += ", ";
-                    // ODBC parameters are bound by position, so the "@p" names are ignored and the
-                    // order in which they are added has to follow the placeholders.
-                    cmdDB3.CommandText += "?";
+                    // update the status bar
+                    UI.PushStatus(Messages.StatusTableDataCopy, sTable.sName());
 
-                    object oValue;
-
-                    // if the value is null write NULL
-                    if (rdrAccess.IsDBNull(iField)) oValue = DBNull.Value;
-
-                    // if the row is a boolean
-                    else if (oColumns[iField].GetType() == typeof(bool))
+                    // copy the row date
+                    while (rdrAccess.Read())
                     {
-                        // Booleans are stored as 1 and 0 to suit BIT columns.
-                        oValue = ((bool)oColumns[iField]) ? 1 : 0;
-                    }
+                        // Update the Progress bar
+                        float fProgress = ((100f * (iRows++))/iRowCont);
+                        UI.Progress((int)fProgress);
 
-                    // if the row is a date
-                    else if (oColumns[iField].GetType() == typeof(DateTime))
-                    {
-                        DateTime Today = (DateTime)oColumns[iField];
-                        // A fixed, sortable text format; fractional seconds are dropped.
-                        oValue = Today.ToString("yyyy-MM-dd HH:mm:ss");
-                    }
-                    // else the row is a string or a number
-                    else oValue = oColumns[iField];
+                        // if the user abort the process terminate.
+                        if (UI.eProcessAbort()) break;
 
-                    cmdDB3.Parameters.AddWithValue("@p" + iField, oValue);
+                        // row to read
+                        object[] oColumns = new object[rdrAccess.FieldCount];
+                        // read the data into the row
+                        int iFields = rdrAccess.GetValues(oColumns);
+
+                        // create the insert command
+                        OdbcCommand cmdDB3 = connDB3.CreateCommand();
+
+                        // Values are positional, so they rely on the SELECT * column order matching the
+                        // created column order.
+                        cmdDB3.CommandText = "INSERT INTO " + QuoteName(sTable.sName()) + " VALUES (";
+
+                        // loop on fields in the row
+                        for (int iField = 0; iField < iFields ; iField++)
+                        {
+                            // set the field seperator
+                            if (iField > 0) cmdDB3.CommandText += ", ";
+                            // ODBC parameters are bound by position, so the "@p" names are ignored and the
+                            // order in which they are added has to follow the placeholders.
+                            cmdDB3.CommandText += "?";
+
+                            object oValue;
+
+                            // if the value is null write NULL
+                            if (rdrAccess.IsDBNull(iField)) oValue = DBNull.Value;
+
+                            // if the row is a boolean
+                            else if (oColumns[iField].GetType() == typeof(bool))
+                            {
+                                // Booleans are stored as 1 and 0 to suit BIT columns.
+                                oValue = ((bool)oColumns[iField]) ? 1 : 0;
+                            }
+
+                            // if the row is a date
+                            else if (oColumns[iField].GetType() == typeof(DateTime))
+                            {
+                                DateTime Today = (DateTime)oColumns[iField];
+                                // A fixed, sortable text format; fractional seconds are dropped.
+                                oValue = Today.ToString("yyyy-MM-dd HH:mm:ss");
+                            }
+                            // else the row is a string or a number
+                            else oValue = oColumns[iField];
+
+                            cmdDB3.Parameters.AddWithValue("@p" + iField, oValue);
+                        }
+                        cmdDB3.CommandText += ");";
+                        Debug.WriteLine ("{0}", cmdDB3.CommandText);
+                        // Each row is a separate statement with no enclosing transaction here.
+                        cmdDB3.ExecuteNonQuery();
+                    }
                 }
-                cmdDB3.CommandText += ");";
-                Debug.WriteLine ("{0}", cmdDB3.CommandText);
-                // Each row is a separate statement with no enclosing transaction here.
-                cmdDB3.ExecuteNonQuery();
+                finally
+                {
+                    // close the read on the accses database
+                    rdrAccess.Close();
+                }
+                // update the progress bar
+                UI.Progress(100);
+                UI.PopStatus();
             }
-            // close the read on the accses database
-            rdrAccess.Close();
-            // update the progress bar
-            UI.Progress(100);
-            UI.PopStatus();
         }
-        // restore the current culture
-        System.Threading.Thread.CurrentThread.CurrentCulture = sCurrentCulture;
+        finally
+        {
+            // restore the current culture
+            System.Threading.Thread.CurrentThread.CurrentCulture = sCurrentCulture;
+        }
     }
 }
