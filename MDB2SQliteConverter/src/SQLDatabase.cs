@@ -151,10 +151,10 @@ public class SQLDatabase
         // The restriction "TABLE" excludes views and system tables.
         foreach (DataRow tableTables in conn.GetSchema("TABLES", new string[] { null, null, null, "TABLE" }).Rows)
         {
-            string sTableName   = (string)   tableTables.Field<string>("TABLE_NAME");
-            string sTableDesc   = (string)   tableTables.Field<string>("DESCRIPTION");
-            DateTime sTableCreateT = (DateTime)tableTables.Field<DateTime>("DATE_CREATED");
-            DateTime sTableModifT  = (DateTime)tableTables.Field<DateTime>("DATE_MODIFIED");
+            string sTableName   = tableTables.Field<string>("TABLE_NAME");
+            string sTableDesc   = tableTables.Field<string>("DESCRIPTION");
+            DateTime sTableCreateT = tableTables.Field<DateTime>("DATE_CREATED");
+            DateTime sTableModifT  = tableTables.Field<DateTime>("DATE_MODIFIED");
 
             SQLTable sTable = this.addTable(sTableName, sTableDesc, sTableCreateT, sTableModifT);
 
@@ -164,20 +164,20 @@ public class SQLDatabase
             // match the order of SELECT *.
             foreach (DataRow tableColumn in tableColumns.Select("", "ORDINAL_POSITION"))
             {
-                string sColumnName = (string)   tableColumn.Field<string>("COLUMN_NAME");
-                string sColumnDesc = (string)   tableColumn.Field<string>("DESCRIPTION");
-                OleDbType iColumnType = (OleDbType)tableColumn.Field<OleDbType>("DATA_TYPE");
-                object oColumnType = (object)tableColumn.Field<object>("CHARACTER_MAXIMUM_LENGTH");
-                long sIndex = (long)     tableColumn.Field<long>("ORDINAL_POSITION");
-                long sFlags = (long)     tableColumn.Field<long>("COLUMN_FLAGS");
-                bool eHasDefault = (bool)tableColumn.Field<bool>("COLUMN_HASDEFAULT");
-                object sDefault = (object)tableColumn.Field<object>("COLUMN_DEFAULT");
-                bool eIsNullable = (bool)tableColumn.Field<bool>("IS_NULLABLE");
+                string sColumnName = tableColumn.Field<string>("COLUMN_NAME");
+                string sColumnDesc = tableColumn.Field<string>("DESCRIPTION");
+                OleDbType eColumnType = tableColumn.Field<OleDbType>("DATA_TYPE");
+                object sCharMaxLength = tableColumn.Field<object>("CHARACTER_MAXIMUM_LENGTH");
+                long iOrdinalPosition = tableColumn.Field<long>("ORDINAL_POSITION");
+                long iColumnFlags = tableColumn.Field<long>("COLUMN_FLAGS");
+                bool eHasDefault = tableColumn.Field<bool>("COLUMN_HASDEFAULT");
+                object sDefault = tableColumn.Field<object>("COLUMN_DEFAULT");
+                bool eIsNullable = tableColumn.Field<bool>("IS_NULLABLE");
                 bool eAutoIncrement = false;
 
                 // Auto-increment always starts false here and is set later by SetAutoIncrement.
-                sTable.addColumn(sColumnName,sColumnDesc,iColumnType,oColumnType,eAutoIncrement,eHasDefault,sDefault,eIsNullable);
-                Debug.WriteLine("{0} {1} {2} ", sTableName, sColumnName,_sSQLDbTypeConverter.Convert((int)iColumnType));
+                sTable.addColumn(sColumnName,sColumnDesc,eColumnType,sCharMaxLength,eAutoIncrement,eHasDefault,sDefault,eIsNullable);
+                Debug.WriteLine("{0} {1} {2} ", sTableName, sColumnName,_sSQLDbTypeConverter.Convert((int)eColumnType));
             }
             Debug.DisplayData("Table - "+sTableName, tableColumns);
         }
@@ -192,13 +192,13 @@ public class SQLDatabase
         // the same name.
         foreach (DataRow index in indexes.Rows)
         {
-            string sTable   = (string)index.Field<string>("TABLE_NAME");
-            string sIndex   = (string)index.Field<string>("INDEX_NAME");
-            string sColumn  = (string)index.Field<string>("COLUMN_NAME");
-            bool ePrimaryKey= (bool)index.Field<bool>("PRIMARY_KEY");
-            bool eUnique    = (bool)index.Field<bool>("UNIQUE");
+            string sTable   = index.Field<string>("TABLE_NAME");
+            string sIndex   = index.Field<string>("INDEX_NAME");
+            string sColumn  = index.Field<string>("COLUMN_NAME");
+            bool ePrimaryKey= index.Field<bool>("PRIMARY_KEY");
+            bool eUnique    = index.Field<bool>("UNIQUE");
             
-            SQLTable sSQLTable = this.findTable((string)sTable);
+            SQLTable sSQLTable = this.findTable(sTable);
             // Indexes on tables that were not scanned, such as system tables, are skipped.
             if (sSQLTable != null)
             {
