@@ -32,11 +32,11 @@ public class SQLDatabase
     }
 
     /// <summary>
-    /// crate a new table to add to the database container
+    /// create a new table to add to the database container
     /// </summary>
-    public SQLTable addTable(string sName, string sDecription, DateTime sCreated, DateTime sModified)
+    public SQLTable addTable(string sName, string sDescription, DateTime sCreated, DateTime sModified)
     {
-        SQLTable sTable = new SQLTable(sName,sDecription,sCreated,sModified);
+        SQLTable sTable = new SQLTable(sName,sDescription,sCreated,sModified);
         _asTables.Add(sTable);
         return sTable;
     }
@@ -375,7 +375,7 @@ public class SQLDatabase
                 rdrCountRows.Read();
                 // The count is used only for progress; a table with zero rows never enters the loop,
                 // so there is no division by zero.
-                int iRowCont = (int)rdrCountRows.GetValue(0);
+                int iRowCount = (int)rdrCountRows.GetValue(0);
                 rdrCountRows.Close();
 
                 // create the select command
@@ -388,11 +388,11 @@ public class SQLDatabase
                     // update the status bar
                     UI.PushStatus(Messages.StatusTableDataCopy, sTable.sName());
 
-                    // copy the row date
+                    // copy the row data
                     while (rdrAccess.Read())
                     {
                         // Update the Progress bar
-                        float fProgress = ((100f * (iRows++))/iRowCont);
+                        float fProgress = ((100f * (iRows++))/iRowCount);
                         UI.Progress((int)fProgress);
 
                         // if the user abort the process terminate.
@@ -434,9 +434,9 @@ public class SQLDatabase
                             // if the row is a date
                             else if (oColumns[iField].GetType() == typeof(DateTime))
                             {
-                                DateTime Today = (DateTime)oColumns[iField];
+                                DateTime sDate = (DateTime)oColumns[iField];
                                 // A fixed, sortable text format; fractional seconds are dropped.
-                                oValue = Today.ToString("yyyy-MM-dd HH:mm:ss");
+                                oValue = sDate.ToString("yyyy-MM-dd HH:mm:ss");
                             }
                             // else the row is a string or a number
                             else oValue = oColumns[iField];

@@ -51,7 +51,7 @@ public class SQLIndex
         return sColumnName;
     }
 
-    public int iIndexColums()
+    public int iIndexColumns()
     {
         return _sIndexColumns.Count;
     }

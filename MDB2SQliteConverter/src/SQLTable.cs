@@ -15,10 +15,10 @@ public class SQLTable
     private List<SQLColumn>     _asColumns = new List<SQLColumn>();
     private List<SQLIndex>      _asIndexes = new List<SQLIndex>();
 
-    public SQLTable(string sName, string sDecription, DateTime sCreated, DateTime sModified)
+    public SQLTable(string sName, string sDescription, DateTime sCreated, DateTime sModified)
     {
         _sName = sName;
-        _sDescription = sDecription;
+        _sDescription = sDescription;
         _sCreated = sCreated;
         _sModified = sModified;
     }

@@ -163,19 +163,19 @@ namespace MDB2SQliteConverter {
         public static bool CopyDatabaseData(SQLDatabase sDatabase, string sMDB, string sDB3) {
             OdbcConnection odbcConn = SQLDatabase.openDB3(sDB3);
             if (odbcConn == null) return true;
-            OleDbConnection oledConn = SQLDatabase.openMDB(sMDB);
+            OleDbConnection oleDbConn = SQLDatabase.openMDB(sMDB);
             // The SQLite connection is already open here, so it is closed before the early return.
-            if(oledConn == null) { odbcConn.Close(); return true; }
+            if(oleDbConn == null) { odbcConn.Close(); return true; }
              
             bool eError = false;
             try {
-                sDatabase.CreateData(oledConn, odbcConn);
+                sDatabase.CreateData(oleDbConn, odbcConn);
             } catch (Exception e) {
                 UI.Error(Messages.ErrFailedToCopyData, sDB3, e.ToString());
                 eError = true;
             } finally {
                 odbcConn.Close();
-                oledConn.Close();
+                oleDbConn.Close();
             }
             return eError;
         }
