@@ -58,63 +58,63 @@ public class SQLColumn
     /// </summary>
     public string sSQLDefinition(SQLDbTypeConverter sSQLDbTypeConverter)
     {
-        int iDb3Type = (int)_eType;
-        // build the column definition in _sSQL
+        int iOleDbType = (int)_eType;
+        // build the column definition in sSQL
 
         //==========================================
         // column name
-        string _sSQL = QuoteName(sSQLName()) + " ";
+        string sSQL = QuoteName(sSQLName()) + " ";
 
         //==========================================
         // data type
-        if (sSQLDbTypeConverter.eIsStringType(iDb3Type))
+        if (sSQLDbTypeConverter.eIsStringType(iOleDbType))
         {
             // The unboxing cast needs the boxed value to be a long; any other boxed type throws
             // InvalidCastException. Zero counts the same as missing.
             if (_sCharMaxLength != null && (long)_sCharMaxLength != 0)
             {
-                _sSQL += sSQLDbTypeConverter.Convert(iDb3Type);
-                _sSQL += "[" + _sCharMaxLength.ToString() + "]";
+                sSQL += sSQLDbTypeConverter.Convert(iOleDbType);
+                sSQL += "[" + _sCharMaxLength.ToString() + "]";
             }
             else
             {
-                if (sSQLDbTypeConverter.eIsWideStringType(iDb3Type))
+                if (sSQLDbTypeConverter.eIsWideStringType(iOleDbType))
                 {
-                    _sSQL += "NTEXT";
+                    sSQL += "NTEXT";
                 }
                 else
                 {
-                    _sSQL += "TEXT";
+                    sSQL += "TEXT";
                 }
             }
         }
         else
         {
-            _sSQL += sSQLDbTypeConverter.Convert(iDb3Type);
+            sSQL += sSQLDbTypeConverter.Convert(iOleDbType);
             // A non-string type gets a length only when one is reported, is not zero, and the type
             // is not BIT.
-            if ((!sSQLDbTypeConverter.eIsBitType(iDb3Type) && (_sCharMaxLength != null)) && ((long)_sCharMaxLength != 0))
+            if ((!sSQLDbTypeConverter.eIsBitType(iOleDbType) && (_sCharMaxLength != null)) && ((long)_sCharMaxLength != 0))
             {
-                _sSQL += "[" + _sCharMaxLength.ToString() + "]";
+                sSQL += "[" + _sCharMaxLength.ToString() + "]";
             }
         }
         //==========================================
         // default
         if (_eHasDefault && (_sDefault != null))
         {
-            _sSQL += " DEFAULT ";
+            sSQL += " DEFAULT ";
             // The default is emitted verbatim from the source schema with no quoting or
             // conversion.
-            _sSQL += _sDefault.ToString();
+            sSQL += _sDefault.ToString();
         }
         //==========================================
         // not null
-        if (!_eIsNullable) _sSQL += " NOT NULL";
+        if (!_eIsNullable) sSQL += " NOT NULL";
         
         //
         // return the column definition
         //
-        return _sSQL;
+        return sSQL;
     }
 
     private static string QuoteName(string sName)
