@@ -24,10 +24,10 @@ public class GalteLixTests
             return "done";
         }
 
-        public override void Completed(object eReturnValue)
+        public override void Completed(object oReturnValue)
         {
             iCompletedThread = Thread.CurrentThread.ManagedThreadId;
-            oResult = eReturnValue;
+            oResult = oReturnValue;
             sForm.Close();
         }
     }

@@ -258,15 +258,15 @@ namespace GalteLix
     {
         private bool _eProcessAbort;
 
-        private StatusProgress _StatusProgress;
+        private StatusProgress _sStatusProgress;
 
 		/// <summary>
 		/// Initializes Class field.
 		/// </summary>
-		/// <param name="StatusProgress">Status and progress display.</param>
-		public UIStatusProgress( StatusProgress StatusProgress )
+		/// <param name="sStatusProgress">Status and progress display.</param>
+		public UIStatusProgress( StatusProgress sStatusProgress )
         {
-            _StatusProgress = StatusProgress;
+            _sStatusProgress = sStatusProgress;
         }
 
 		/// <summary>
@@ -294,7 +294,7 @@ namespace GalteLix
             // formatted and may contain literal braces.
             String sMessage = args.Length == 0 ? sFormat : String.Format( sFormat, args );
 
-            _StatusProgress.Status( sMessage );
+            _sStatusProgress.Status( sMessage );
         }
 
 		/// <summary>
@@ -336,12 +336,12 @@ namespace GalteLix
 
         public void Progress(int iPercent)
         {
-            _StatusProgress.Progress(iPercent);
+            _sStatusProgress.Progress(iPercent);
         }
 
         public void ProgressClear()
         {
-            _StatusProgress.ProgressClear();
+            _sStatusProgress.ProgressClear();
         }
 
         public void ProcessStart()

@@ -25,8 +25,8 @@ namespace GalteLix
 		/// <summary>
 		/// Called when work is done.
 		/// </summary>
-		/// <param name="eReturnValue">Result of the work.</param>
-		public abstract void Completed( object eReturnValue );
+		/// <param name="oReturnValue">Result of the work.</param>
+		public abstract void Completed( object oReturnValue );
 
 		/// <summary>
 		/// Status field.

@@ -40,7 +40,7 @@ namespace MDB2SQliteConverter {
             return null;
         }
 
-        public override void Completed(object eReturnValue) {
+        public override void Completed(object oReturnValue) {
             UI.PopStatus();
             UI.ProcessEnd();
             // An aborted run leaves a partial target file, which is deleted here; an earlier file
