@@ -53,7 +53,7 @@ namespace MDB2SQliteConverter {
             resources.ApplyResources(this.buttonConvert, "buttonConvert");
             this.buttonConvert.Name = "buttonConvert";
             this.buttonConvert.UseVisualStyleBackColor = true;
-            this.buttonConvert.Click += new System.EventHandler(this.buttonOpen_Click);
+            this.buttonConvert.Click += new System.EventHandler(this.buttonConvert_Click);
             // 
             // labelMDBName
             // 

@@ -19,7 +19,7 @@ namespace MDB2SQliteConverter {
             _sButtonAbort = Messages.ButtonTextAbort;
         }
 
-        private void buttonOpen_Click(object sender, EventArgs e) {
+        private void buttonConvert_Click(object sender, EventArgs e) {
             // The conversion starts only when both paths are set; otherwise the click does
             // nothing.
             if (!string.IsNullOrEmpty(_sFileNameMDB) && !string.IsNullOrEmpty(_sFileNameDB3)) {
